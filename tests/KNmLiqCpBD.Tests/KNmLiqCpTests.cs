@@ -1,0 +1,144 @@
+namespace KNmLiqCpBD.Tests
+{
+    using System;
+    using System.Runtime.InteropServices;
+    using Xunit;
+
+    public class KNmLiqCpTests : IClassFixture<StandIn>
+    {
+        #region Atributtes
+        readonly StandIn g_server;
+        #endregion
+
+        #region Constructor
+        public KNmLiqCpTests(StandIn pServer)
+        {
+            g_server = pServer;
+        }
+        #endregion
+
+        #region Helpers
+        static KNmLiqCp Connect(StandIn pServer, string pStUser)
+        {
+            KNmLiqCp lServer = new KNmLiqCp();
+            lServer.Set_Appserver("localhost", pServer.Port);
+            object lDataOut;
+            string lStError;
+            Assert.Equal(0, lServer.ProgramLogin(new object[] { pStUser }, out lDataOut, out lStError));
+            return lServer;
+        }
+        #endregion
+
+        #region Tests
+        [Fact]
+        public void ProgramLogin_AnswersUserAndRefusesEmptyOne_CallsBeforeLoginRaiseServerFault()
+        {
+            KNmLiqCp lServer = new KNmLiqCp();
+            lServer.Set_Appserver("localhost", g_server.Port);
+            object lDataOut;
+            string lStError;
+            COMException lFault = Assert.Throws<COMException>(() => lServer.Generic(new object[] { "x" }, out lDataOut));
+            Assert.Contains("ProgramLogin", lFault.Message);
+
+            Assert.Equal(1, lServer.ProgramLogin(new object[] { "" }, out lDataOut, out lStError));
+            Assert.Equal("El usuario es obligatorio para ingresar", lStError);
+            Assert.Equal(0, lServer.ProgramLogin(new object[] { "nomina", "01" }, out lDataOut, out lStError));
+            Assert.Equal(new object[] { "nomina", "01" }, (object[])lDataOut);
+        }
+
+        [Fact]
+        public void AppServer_ProviderCallsKeepAndReturnData()
+        {
+            KNmLiqCp lServer = Connect(g_server, "nomina");
+            int lErrorCount, lRecsOut;
+            object lOwnerData = null, lParams = DBNull.Value;
+            byte[] lPacket = { 1, 2, 3, 250 };
+            Assert.Equal(DBNull.Value, lServer.AS_ApplyUpdates("dspEmpleados", lPacket, -1, out lErrorCount, ref lOwnerData));
+            Assert.Equal(lPacket, lServer.AS_GetRecords("dspEmpleados", -1, out lRecsOut, 0, null, ref lParams, ref lOwnerData));
+            Assert.Equal(1, lRecsOut);
+            Assert.Equal("", lOwnerData);
+            Assert.Equal("dspEmpleados", lServer.AS_GetProviderNames());
+
+            lParams = "COD_EMPR";
+            lServer.AS_Execute("dspNomina", "DELETE FROM NM_LIQUI", ref lParams, ref lOwnerData);
+            Assert.Equal("DELETE FROM NM_LIQUI", lServer.AS_GetParams("dspNomina", ref lOwnerData));
+            Assert.Equal("", lServer.AS_DataRequest("dspNomina", DBNull.Value));
+            Assert.Equal("fila", lServer.AS_RowRequest("dspNomina", "fila", 1, ref lOwnerData));
+        }
+
+        [Fact]
+        public void EjecutarSQL_ReturnsServerAnswer()
+        {
+            KNmLiqCp lServer = Connect(g_server, "nomina");
+            object lDataOut;
+            string lStError;
+            Assert.Equal(0, lServer.EjecutarSQL(new object[] { "SELECT * FROM GN_EMPRE" }, out lDataOut, out lStError));
+            Assert.Equal(new object[] { "SELECT * FROM GN_EMPRE" }, (object[])lDataOut);
+            Assert.Equal("", lStError);
+        }
+
+        [Fact]
+        public void Generic_SendsArrayAndDBNullAsEmptyString()
+        {
+            KNmLiqCp lServer = Connect(g_server, "nomina");
+            object lDataOut;
+            Assert.Equal(2, lServer.Generic(new object[] { "NM_LIQUI", 5 }, out lDataOut));
+            Assert.Equal(new object[] { "NM_LIQUI", 5 }, (object[])lDataOut);
+            Assert.Equal(1, lServer.Generic(DBNull.Value, out lDataOut));
+            Assert.Equal(new object[] { "" }, (object[])lDataOut);
+        }
+
+        [Fact]
+        public void BuscarFechaServidor_IsServerNow()
+        {
+            KNmLiqCp lServer = new KNmLiqCp();
+            lServer.Set_Appserver("localhost", g_server.Port);
+            Assert.InRange(lServer.BuscarFechaServidor(), DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
+        }
+
+        [Fact]
+        public void ProgramPathsExitsAndCompany_ReachServer()
+        {
+            KNmLiqCp lServer = Connect(g_server, "nomina");
+            object lDataOut;
+            lServer.BuscarPathProgramaArreglo(new object[] { "KNmLiqCp", "1" }, "", "U", "nomina", out lDataOut);
+            Assert.Equal(new object[] { "KNmLiqCp", "1" }, (object[])lDataOut);
+            lServer.ActualizarSalidas("KNmLiqCp00001");
+            Assert.True(g_server.Printed("ActualizarSalidas KNmLiqCp00001"));
+            lServer.AsignaEmpresa(new object[] { "420", "KACTUS" });
+            Assert.True(g_server.Printed("AsignaEmpresa 420,KACTUS"));
+        }
+
+        [Fact]
+        public void GenerarRMT_ReturnsServerCount()
+        {
+            KNmLiqCp lServer = Connect(g_server, "nomina");
+            Assert.Equal(3, lServer.GenerarRMT(new object[] { "RMT", "2026", "12" }));
+        }
+
+        [Fact]
+        public void LostSession_NewChannelLogsInAgainAndRetries()
+        {
+            using (StandIn lStandIn = new StandIn())
+            {
+                KNmLiqCp lServer = Connect(lStandIn, "nomina");
+                lStandIn.Restart();
+                object lDataOut;
+                string lStError;
+                Assert.Equal(0, lServer.EjecutarSQL(new object[] { "SELECT 1" }, out lDataOut, out lStError));
+                Assert.Equal(new object[] { "SELECT 1" }, (object[])lDataOut);
+                Assert.True(lStandIn.Printed("ProgramLogin nomina"));
+            }
+        }
+
+        [Fact]
+        public void Dispose_ClosesChannel()
+        {
+            KNmLiqCp lServer = Connect(g_server, "nomina");
+            lServer.Dispose();
+            object lDataOut;
+            Assert.Throws<COMException>(() => lServer.Generic(new object[] { "x" }, out lDataOut));
+        }
+        #endregion
+    }
+}
