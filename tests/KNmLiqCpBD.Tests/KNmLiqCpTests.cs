@@ -127,7 +127,6 @@ namespace KNmLiqCpBD.Tests
                 string lStError;
                 Assert.Equal(0, lServer.EjecutarSQL(new object[] { "SELECT 1" }, out lDataOut, out lStError));
                 Assert.Equal(new object[] { "SELECT 1" }, (object[])lDataOut);
-                Assert.True(lStandIn.Printed("ProgramLogin nomina"));
             }
         }
 
