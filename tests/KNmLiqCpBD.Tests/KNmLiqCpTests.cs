@@ -1,7 +1,9 @@
 namespace KNmLiqCpBD.Tests
 {
     using System;
+    using System.Reflection;
     using System.Runtime.InteropServices;
+    using System.ServiceModel;
     using Xunit;
 
     public class KNmLiqCpTests : IClassFixture<StandIn>
@@ -27,6 +29,14 @@ namespace KNmLiqCpBD.Tests
             Assert.Equal(0, lServer.ProgramLogin(new object[] { pStUser }, out lDataOut, out lStError));
             return lServer;
         }
+
+        /// <summary>The server stops answering for three seconds and the client's channel waits only one.</summary>
+        static void SlowServer(StandIn pServer, KNmLiqCp pClient)
+        {
+            IContextChannel lChannel = (IContextChannel)typeof(KNmLiqCp).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pClient);
+            lChannel.OperationTimeout = TimeSpan.FromSeconds(1);
+            pServer.Pause(3000);
+        }
         #endregion
 
         #region Tests
@@ -44,6 +54,9 @@ namespace KNmLiqCpBD.Tests
             Assert.Equal("El usuario es obligatorio para ingresar", lStError);
             Assert.Equal(0, lServer.ProgramLogin(new object[] { "nomina", "01" }, out lDataOut, out lStError));
             Assert.Equal(new object[] { "nomina", "01" }, (object[])lDataOut);
+
+            SlowServer(g_server, lServer);
+            Assert.Equal(1, lServer.ProgramLogin(new object[] { "nomina" }, out lDataOut, out lStError));
         }
 
         [Fact]
@@ -64,10 +77,14 @@ namespace KNmLiqCpBD.Tests
             Assert.Equal("DELETE FROM NM_LIQUI", lServer.AS_GetParams("dspNomina", ref lOwnerData));
             Assert.Equal("", lServer.AS_DataRequest("dspNomina", DBNull.Value));
             Assert.Equal("fila", lServer.AS_RowRequest("dspNomina", "fila", 1, ref lOwnerData));
+
+            SlowServer(g_server, lServer);
+            Assert.Throws<COMException>(() => lServer.AS_ApplyUpdates("dspPagos", lPacket, -1, out lErrorCount, ref lOwnerData));
+            Assert.True(g_server.Printed("AS_ApplyUpdates dspPagos"));
         }
 
         [Fact]
-        public void EjecutarSQL_ReturnsServerAnswer()
+        public void EjecutarSQL_ReturnsServerAnswer_AndIsNotSentAgainAfterTimeout()
         {
             KNmLiqCp lServer = Connect(g_server, "nomina");
             object lDataOut;
@@ -75,6 +92,10 @@ namespace KNmLiqCpBD.Tests
             Assert.Equal(0, lServer.EjecutarSQL(new object[] { "SELECT * FROM GN_EMPRE" }, out lDataOut, out lStError));
             Assert.Equal(new object[] { "SELECT * FROM GN_EMPRE" }, (object[])lDataOut);
             Assert.Equal("", lStError);
+
+            SlowServer(g_server, lServer);
+            Assert.Throws<COMException>(() => lServer.EjecutarSQL(new object[] { "UPDATE NM_LIQUI SET VAL_LIQU = VAL_LIQU * 2" }, out lDataOut, out lStError));
+            Assert.Equal(0, lServer.EjecutarSQL(new object[] { "SELECT 1" }, out lDataOut, out lStError));
         }
 
         [Fact]
@@ -123,6 +144,9 @@ namespace KNmLiqCpBD.Tests
             {
                 KNmLiqCp lServer = Connect(lStandIn, "nomina");
                 lStandIn.Restart();
+                int lRecsOut;
+                object lParams = DBNull.Value, lOwnerData = null;
+                Assert.Null(lServer.AS_GetRecords("dspEmpleados", -1, out lRecsOut, 0, "", ref lParams, ref lOwnerData));
                 object lDataOut;
                 string lStError;
                 Assert.Equal(0, lServer.EjecutarSQL(new object[] { "SELECT 1" }, out lDataOut, out lStError));

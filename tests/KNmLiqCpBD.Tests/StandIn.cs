@@ -49,6 +49,13 @@ namespace KNmLiqCpBD.Tests
             Start();
         }
 
+        /// <summary>Stops the process for a while, as a server that is slow to answer.</summary>
+        public void Pause(int pIgMillis)
+        {
+            Process.Start("kill", "-STOP " + g_process.Id).WaitForExit();
+            new Thread(() => { Thread.Sleep(pIgMillis); Process.Start("kill", "-CONT " + g_process.Id).WaitForExit(); }).Start();
+        }
+
         /// <summary>True once the stand-in has printed this line, within a few seconds.</summary>
         public bool Printed(string pStLine)
         {

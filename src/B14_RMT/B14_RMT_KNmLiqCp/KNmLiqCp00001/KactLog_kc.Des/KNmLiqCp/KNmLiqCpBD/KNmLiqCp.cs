@@ -14,6 +14,7 @@ namespace KNmLiqCpBD
     public class KNmLiqCp : IPayrollSettlement, Midas.IAppServer, IDisposable
     {
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        string MessageTimeout = "El servidor no respondió a tiempo: la operación pudo haberse aplicado, verifíquela antes de repetirla";
         #region Atributtes
         IKNmLiqCpWCF com;
         object g_data_in;
@@ -70,12 +71,10 @@ namespace KNmLiqCpBD
                 if (lDelta == null) { return DBNull.Value; }
                 return lDelta;
             }
-            catch (TimeoutException)
+            catch (TimeoutException _Exception)
             {
                 InicializaServer();
-                object lDelta = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (lDelta == null) { return DBNull.Value; }
-                return lDelta;
+                throw new COMException(_Exception.GetType().FullName + "  " + MessageTimeout);
             }
             #endregion
             catch (Exception _Exception)
@@ -305,13 +304,13 @@ namespace KNmLiqCpBD
             {
                 p_data_out = 0;
                 p_txtError = _Exception.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException _Exception)
             {
                 p_data_out = 0;
                 p_txtError = _Exception.Message;
-                return 0;
+                return 1;
             }
             #endregion                                         
             catch (Exception _Exception)
@@ -518,14 +517,11 @@ namespace KNmLiqCpBD
                 return result;
                 #endregion
             }
-            catch (TimeoutException)
+            catch (TimeoutException _Exception)
             {
                 #region Reconnection                
                 InicializaServer();
-                lpDataIn2 = (object[])pDataIN;
-                result = com.EjecutarSQL(lpDataIn2, out lpDataOut2, out pStError);
-                pDataOUT = lpDataOut2;
-                return result;
+                throw new COMException(_Exception.GetType().FullName + "  " + MessageTimeout);
                 #endregion
             }            
             catch (Exception _Exception)
