@@ -7,7 +7,7 @@ namespace KNmLiqCpBD
     [Guid("92BE6D06-2BB8-4167-BD7A-FB553C858939")]
     public interface IPayrollSettlement
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStHost, string pStPort);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

@@ -20,8 +20,8 @@ namespace KNmLiqCpBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_host;
+        string g_port;
         #endregion
 
         #region Constructor
@@ -34,21 +34,21 @@ namespace KNmLiqCpBD
         #region Reconnection Method
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             { throw new COMException(g_Txterror); }         
         }
         #endregion
 
         #region Interfaz IPayrollSettlement
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStHost, string pStPort)
         {
             #region Reconnection retrieve
-            g_valueA = valueA;
-            g_valueB = valueB; 
+            g_host = pStHost;
+            g_port = pStPort; 
             #endregion
 
-            com = new ServiceWrapper<IKNmLiqCpWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKNmLiqCpWCF>(pStHost, pStPort).Channel;
         }
 
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)

@@ -9,10 +9,10 @@ namespace KactusDiscovery
         #endregion
 
         #region Constructor
-        /// <summary>Canal al servicio del servidor de aplicaciones: valueA es el host y valueB el puerto.</summary>
-        public ServiceWrapper(string valueA, string valueB)
+        /// <summary>Canal al servicio del servidor de aplicaciones en pStHost:pStPort.</summary>
+        public ServiceWrapper(string pStHost, string pStPort)
         {
-            string lStAddress = "net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name.Substring(1);
+            string lStAddress = "net.tcp://" + pStHost + ":" + pStPort + "/" + typeof(T).Name.Substring(1);
             ChannelFactory<T> lFactory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress(lStAddress));
             Channel = lFactory.CreateChannel();
         }
