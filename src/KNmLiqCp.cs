@@ -97,20 +97,20 @@ namespace KNmLiqCpBD
             }
             #endregion
 
-            Object[] _Params_Array;
+            Object[] lParams;
             if (Params is object[] && !(Params is System.DBNull))
             {
-                _Params_Array = (object[])Params;
+                lParams = (object[])Params;
             }
             else
             {
-                _Params_Array = new object[] { Params };
+                lParams = new object[] { Params };
             }
 
             try
             {
                 object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText,
-                                                           ref _Params_Array, ref OwnerData);
+                                                           ref lParams, ref OwnerData);
                 Params = "";
                 return result;
             }
@@ -123,7 +123,7 @@ namespace KNmLiqCpBD
             {
                 InicializaServer();
                 object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText,
-                                                           ref _Params_Array, ref OwnerData);
+                                                           ref lParams, ref OwnerData);
                 Params = "";
                 return result;
             }
@@ -131,7 +131,7 @@ namespace KNmLiqCpBD
             {
                 InicializaServer();
                 object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText,
-                                                           ref _Params_Array, ref OwnerData);
+                                                           ref lParams, ref OwnerData);
                 Params = "";
                 return result;
             }
@@ -144,19 +144,19 @@ namespace KNmLiqCpBD
 
         public object AS_DataRequest(string ProviderName, object Data)
         {
-            Object[] _Array;
+            Object[] lData;
             if (!(Data is System.DBNull))
             {
-                _Array = (object[])Data;
+                lData = (object[])Data;
             }
             else
             {
-                _Array = new object[1] { "" };
+                lData = new object[1] { "" };
             }
 
             try
             {
-                return com.AS_DataRequest(ProviderName, _Array);
+                return com.AS_DataRequest(ProviderName, lData);
             }
             catch (FaultException _Exception)
             {
@@ -166,7 +166,7 @@ namespace KNmLiqCpBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                return com.AS_DataRequest(ProviderName, _Array);
+                return com.AS_DataRequest(ProviderName, lData);
             }
             catch (TimeoutException _Exception)
             {
