@@ -2,7 +2,6 @@ namespace KNmLiqCpBD
 {
     using System;
     using System.ServiceModel;
-    using System.ServiceModel.Channels;
     using System.Runtime.InteropServices;
     using KactusDiscovery;
     using KNmLiqCpBD.ServiceReference;
@@ -98,7 +97,7 @@ namespace KNmLiqCpBD
             #endregion
 
             Object[] lParams;
-            if (Params is object[] && !(Params is System.DBNull))
+            if (Params is object[])
             {
                 lParams = (object[])Params;
             }
@@ -291,7 +290,7 @@ namespace KNmLiqCpBD
                 g_data_in = p_data_in;
                 object[] lDataIn = (object[])p_data_in;
                 object[] lDataOut;
-                int lResult = com.ProgramLogin(lDataIn, out lDataOut, out p_txtError); ;
+                int lResult = com.ProgramLogin(lDataIn, out lDataOut, out p_txtError);
                 p_data_out = lDataOut;
                 return lResult;
             }
@@ -439,8 +438,7 @@ namespace KNmLiqCpBD
             try
             {
                 Object[] lArchivoFormato = (object[])pDataIN;
-                int lIgRetorno = com.GenerarRMT(lArchivoFormato);
-                return lIgRetorno;
+                return com.GenerarRMT(lArchivoFormato);
             }
             catch (FaultException _Exception)
             {
@@ -488,20 +486,17 @@ namespace KNmLiqCpBD
         public int EjecutarSQL(Object pDataIN, out Object pDataOUT, out string pStError)
         {
             #region Reconnection Attributes
-            Object[] lpDataIn;
-            Object[] lpDataOut;
-            int newResult;
-            Object[] lpDataIn2;
-            Object[] lpDataOut2;
-            int result;
+            Object[] lDataIn;
+            Object[] lDataOut;
+            int lResult;
             #endregion
 
             try
             {                
-                lpDataIn = (object[])pDataIN;
-                newResult = com.EjecutarSQL(lpDataIn, out lpDataOut, out pStError);
-                pDataOUT = lpDataOut;
-                return newResult;
+                lDataIn = (object[])pDataIN;
+                lResult = com.EjecutarSQL(lDataIn, out lDataOut, out pStError);
+                pDataOUT = lDataOut;
+                return lResult;
             }
             catch (FaultException _Exception)
             {
@@ -511,10 +506,10 @@ namespace KNmLiqCpBD
             {
                 #region Reconnection                
                 InicializaServer();
-                lpDataIn2 = (object[])pDataIN;
-                result = com.EjecutarSQL(lpDataIn2, out lpDataOut2, out pStError);
-                pDataOUT = lpDataOut2;
-                return result;
+                lDataIn = (object[])pDataIN;
+                lResult = com.EjecutarSQL(lDataIn, out lDataOut, out pStError);
+                pDataOUT = lDataOut;
+                return lResult;
                 #endregion
             }
             catch (TimeoutException _Exception)
